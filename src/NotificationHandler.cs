@@ -12,6 +12,8 @@ public class NotificationHandler : MonoBehaviour {
         extraMessage = null;
 
         OneSignal.StartInit("YOUR_ONESIGNAL_APP_ID", "YOUR_GOOGLE_PROJECT_NUMBER")
+            .HandleNotificationReceived(HandleNotificationReceived)
+            .HandleNotificationOpened(HandleNotificationOpened)
             .InFocusDisplaying(OneSignal.OSInFocusDisplayOption.None)
             .EndInit();
     }

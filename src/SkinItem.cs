@@ -52,7 +52,7 @@ public class SkinItem : MonoBehaviour
     {
         get
         {
-            return true;
+            return PlayerPrefs.GetInt(openedTag, 0) == 1;
         }
         set
         {

@@ -26,6 +26,7 @@ public class SkinsScreen : UIScreen
         if (Utils.SkinMenuCheck == 0 && !Utils.instance.UIScreensEnableCheck[Utils.UIScreens.SkinScreen])
         {
             Utils.instance.UIScreensEnableCheck[Utils.UIScreens.SkinScreen] = true;
+            Utils.SkinMenuCheck = 1;
             Debug.Log("tıklandı" + Utils.instance.UIScreensEnableCheck[Utils.UIScreens.SkinScreen]);
         }
     }

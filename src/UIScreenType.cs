@@ -1,0 +1,13 @@
+/// <summary>
+/// Screens and popups opened through UIScreenController.
+/// </summary>
+public enum UIScreenType
+{
+    First,
+    Menu,
+    Game,
+    Screenshot,
+    Skins,
+    Congrats,
+    Revive
+}

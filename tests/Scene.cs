@@ -1,0 +1,42 @@
+// Test helpers: a fresh or restarted scene built by the example's MainScene, driven by host input lines.
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+public static class Scene
+{
+    static readonly string prefs = Path.Combine(Path.GetTempPath(), "game-tests-" + Environment.ProcessId + ".json");
+
+    /// <summary>A first start: no saved values.</summary>
+    public static string Fresh()
+    {
+        File.Delete(prefs);
+        PlayerPrefs.FilePath = prefs;
+        return Capture(MainScene.Load);
+    }
+
+    /// <summary>Quits (saving) and starts the game again.</summary>
+    public static string Restart()
+    {
+        return Capture(() => { Host.Run("quit"); MainScene.Load(); });
+    }
+
+    /// <summary>Runs host input lines and returns what the game printed.</summary>
+    public static string Run(params string[] lines)
+    {
+        return Capture(() => { foreach (string line in lines) Host.Run(line); });
+    }
+
+    static string Capture(Action action)
+    {
+        TextWriter console = Console.Out;
+        var output = new StringWriter();
+        Console.SetOut(output);
+        try { action(); }
+        finally { Console.SetOut(console); }
+        return output.ToString();
+    }
+}
