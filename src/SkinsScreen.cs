@@ -26,7 +26,6 @@ public class SkinsScreen : UIScreen
         if (Utils.SkinMenuCheck == 0 && !Utils.instance.UIScreensEnableCheck[Utils.UIScreens.SkinScreen])
         {
             Utils.instance.UIScreensEnableCheck[Utils.UIScreens.SkinScreen] = true;
-            Utils.SkinMenuCheck = 1;
             Debug.Log("tıklandı" + Utils.instance.UIScreensEnableCheck[Utils.UIScreens.SkinScreen]);
         }
     }
@@ -34,6 +33,8 @@ public class SkinsScreen : UIScreen
     protected override void OnDisable()
     {
         base.OnDisable();
+        // The screen, active from the scene's load, is hidden only when the player leaves it: the skins were seen.
+        if (UIScreenController.instance.PreviousScreenType == UIScreenType.Skins) Utils.SkinMenuCheck = 1;
 
         AdManager.OnRewardedAdRemoved   -= AdManager_OnRewardedAdRemoved;
         AdManager.OnRewardedAdResult    -= AdManager_OnRewardedAdResult;
