@@ -1,0 +1,82 @@
+// Job 21: the cross-promotion button with the stand-in promotion server, and with the server down.
+using System;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+public class CrossPromotionTests
+{
+    static RectTransform Button => (RectTransform)GameObject.Find("MenuScreen/CrossPromotionButton").transform;
+
+    static int FreePort()
+    {
+        var probe = new TcpListener(IPAddress.Loopback, 0);
+        probe.Start();
+        int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+        probe.Stop();
+        return port;
+    }
+
+    /// <summary>A returning player's start (the menu opens) with the server on the given port.</summary>
+    static string StartAt(int port)
+    {
+        Environment.SetEnvironmentVariable("CROSSPROMO_PORT", port.ToString());
+        Scene.Fresh();
+        PlayerPrefs.SetFloat("BestSurviveTime", 5f);
+        string output = Scene.Restart();
+        Environment.SetEnvironmentVariable("CROSSPROMO_PORT", null);
+        return output;
+    }
+
+    /// <summary>Runs frames until done says so (the HTTP answers come in asynchronously), at most 5 s.</summary>
+    static string WaitFor(Func<string, bool> done, string output = "")
+    {
+        for (int i = 0; i < 100 && !done(output); i++) output += Scene.Run("wait 0.05");
+        return output;
+    }
+
+    [Fact]
+    public void TheButtonSlidesInWithTheAppAndATapReportsTheClickAndOpensTheApp()
+    {
+        var server = new CrossPromotionServer.Server { ClicksLogPath = Path.GetTempFileName() };
+        int port = FreePort();
+        server.Start(port);
+        try
+        {
+            StartAt(port);
+            Assert.Equal(-320, Button.anchoredPosition.x);
+            WaitFor(_ => CrossPromotionHandler.CrosspromoLoaded);
+            Scene.Run("wait 0.6");
+            Assert.Equal(new Vector2(25, 400), Button.anchoredPosition);
+            var button = Button.GetComponent<CrossPromotionButton>();
+            Assert.Equal("Example Puzzle", button.appName.text);
+            byte[] png = File.ReadAllBytes(Path.Combine(AppContext.BaseDirectory, "icon.png"));
+            Assert.Equal(png[19], button.appIcon.sprite.texture.width);
+            Assert.Equal(png[23], button.appIcon.sprite.texture.height);
+
+            string opened = WaitFor(o => o.Contains("OpenURL"), Scene.Run("tap MenuScreen/CrossPromotionButton"));
+            Assert.Contains("OpenURL https://play.google.com/store/apps/details?id=com.example.puzzle", opened);
+            lock (server.Clicks) Assert.Equal(("com.example.puzzle", "https://play.google.com/store/apps/details?id=com.example.puzzle"), Assert.Single(server.Clicks));
+
+            // A new session pushes the button out again.
+            Scene.Run("pause");
+            typeof(Utils).GetField("pauseTime", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(Utils.instance, DateTime.Now.AddSeconds(-61));
+            Scene.Run("resume", "wait 1");
+            Assert.Equal(new Vector2(-320, 400), Button.anchoredPosition);
+        }
+        finally { server.Stop(); File.Delete(server.ClicksLogPath); }
+    }
+
+    [Fact]
+    public void WithTheServerDownTheButtonStaysOutAndNothingThrows()
+    {
+        string output = WaitFor(o => o.Contains("CrossPromotion:"), StartAt(FreePort())) + Scene.Run("wait 1");
+        Assert.Contains("CrossPromotion: promotion request failed", output);
+        Assert.DoesNotContain("Exception", output);
+        Assert.False(CrossPromotionHandler.CrosspromoLoaded);
+        Assert.Equal(-320, Button.anchoredPosition.x);
+    }
+}
