@@ -49,10 +49,10 @@ public class ServiceTests
         string received = Scene.Run("notify Hello");
         Assert.Contains("HandleNotificationReceived: Hello", received);
         Assert.Contains("Additional Data == null", received);
-        var output = new System.IO.StringWriter();
-        Console.SetOut(output);
+        var (console, output) = (Console.Out, new System.IO.StringWriter());
+        Console.SetOut(output); // the host line carries no data: the push service delivers it
         try { OneSignal.HostDeliver("Sale", false, new Dictionary<string, object> { ["skin"] = 3 }); }
-        finally { Console.SetOut(new System.IO.StreamWriter(Console.OpenStandardOutput()) { AutoFlush = true }); }
+        finally { Console.SetOut(console); }
         received = output.ToString();
         Assert.Contains("[HandleNotificationReceived] message Sale, additionalData: {\"skin\":3}", received);
         Assert.DoesNotContain("ApplicationOpenedWithNotification", received);
