@@ -59,6 +59,7 @@ public class SkinTests
 
         Scene.Restart();
         Assert.Equal("Killer level 1", Image("MenuScreen/SkinImage"));
+        Run("tap SkinButtonContainer/SkinsButton");
         Assert.True(Shown("Card_Killer/Selected"));
         Assert.Equal("Basic Red level 1", Image("Card_Basic/Image"));
     }
@@ -174,11 +175,13 @@ public class SkinTests
         Scene.Restart();
         string screen = Scene.Run("screen");
         Assert.Contains("NewSkinBanner: NEW SKINS!", screen);
+        Run("tap SkinButtonContainer/SkinsButton");
         Assert.True(Shown("Card_Killer/NewBanner"));
 
-        Run("tap SkinButtonContainer/SkinsButton", "tap SkinsScreen/CloseButton");
+        Run("tap SkinsScreen/CloseButton");
         Scene.Restart();
         Assert.DoesNotContain("NewSkinBanner", Scene.Run("screen"));
+        Run("tap SkinButtonContainer/SkinsButton");
         Assert.False(Shown("Card_Killer/NewBanner"));
     }
 }
