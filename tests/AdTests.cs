@@ -22,6 +22,14 @@ public class AdTests
         typeof(AdManager).GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(AdManager.Instance, value);
     }
 
+    /// <summary>The game comes back after more than a minute in the background: a new session.</summary>
+    static void NewSession()
+    {
+        Scene.Run("pause");
+        typeof(Utils).GetField("pauseTime", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(Utils.instance, DateTime.Now.AddSeconds(-61));
+        Scene.Run("resume");
+    }
+
     static int Count(string text, string part) { return Regex.Matches(text, Regex.Escape(part)).Count; }
 
     /// <summary>A fresh start, one game (its start ends the first rewarded gap) and the menu.</summary>
@@ -98,6 +106,111 @@ public class AdTests
         Assert.Equal(1, Count(started, "Game Started"));
         Assert.Equal(plays + 1, ScoreManager.PlayTimes);
         Assert.Equal(GameManager.Instance.bigStartMass, Player.Mass);
+        Assert.Contains("[GameScreen]", Scene.Run("screen"));
+    }
+
+    [Fact]
+    public void AfterALongGameTheMenuShowsAnInterstitialAndBlocksTouchesForTwoSeconds()
+    {
+        Scene.Fresh();
+        Ads("interstitialMinPlayTime", 2f);
+        Ads("interstitialWaitTime", 4f);
+        Scene.Run("ad fill", "tap FirstScreen/PlayButton", "wait 3");
+        Die();
+        Assert.Contains("[Ads] Interstitial shown", Scene.Run("tap RevivePopup/CloseButton"));
+        Assert.Contains("nothing to tap", Scene.Run("wait 1.5", "tap MenuScreen/StartBiggerPanel/StartButton"));
+        Assert.Contains("AD_INT_SHOW_TestNetwork_OK", Scene.Run("ad close", "wait 0.5"));
+        Assert.Contains("[GameScreen]", Scene.Run("tap MenuScreen/StartBiggerPanel/StartButton", "screen"));
+    }
+
+    [Fact]
+    public void FailedRequestsRetryAtTheWaitIntervalsALoadedAdExpiresAndANewSessionRestartsTheAdState()
+    {
+        Scene.Fresh();
+        Ads("interstitialWaitTime", 2f);
+        Scene.Run("ad fill", "wait 2");
+        Assert.True(AdManager.Instance.CanShowInterstitialAd(31));
+        Assert.False(AdManager.Instance.CanShowInterstitialAd(30));
+        Ads("interstitialAdWaitIntervals", new[] { 0.2f, 0.5f, 1f });
+        Ads("rewardedAdWaitIntervals", new[] { 0.2f, 0.5f, 1f });
+        Ads("INT_AD_TIMEOUT_SEC", 1f);
+        NewSession();
+        // The interstitial wait starts again.
+        Assert.False(AdManager.Instance.CanShowInterstitialAd(31));
+
+        // Tries at 0.2, 0.7, 1.7 and 2.7 s: the last interval repeats. Rewarded requests run during play only.
+        string play = Scene.Run("ad nofill", "tap FirstScreen/PlayButton", "wait 2.8");
+        Assert.Equal(4, Count(play, "AD_INT_REQ_ERROR"));
+        Assert.Equal(4, Count(play, "AD_REW_REQ_ERROR"));
+        Die();
+        Assert.DoesNotContain("AD_REW_REQ", Scene.Run("wait 0.5"));
+        Assert.Contains("AD_INT_REQ_FILLED", Scene.Run("ad fill", "wait 0.4"));
+        // A loaded ad expires after its time and is requested again after the third interval.
+        string expired = Scene.Run("wait 1", "wait 0.5");
+        Assert.Contains("AD_INT_TIMEOUT", expired);
+        Assert.DoesNotContain("AD_INT_REQ", expired);
+        Assert.Contains("AD_INT_REQ_FILLED", Scene.Run("wait 0.6"));
+    }
+
+    [Fact]
+    public void AWatchAdSkinCountsWatchedAdsStartsTheCooldownAndUnlocksAtTheLimit()
+    {
+        FirstGame(false);
+        string popup = Scene.Run("tap SkinsButton", "tap Card_Watcher/WatchAdButton", "screen");
+        Assert.Contains("NoVideo: No video available", popup);
+        Assert.Contains("THIS SKIN! (0/3)", popup);
+        // Closing the popup requests the next ad.
+        string watched = Scene.Run("tap RewardedSkinPopup/CloseButton", "tap Card_Watcher/WatchAdButton",
+            "tap RewardedSkinPopup/WatchAdButton", "ad watch", "screen");
+        Assert.Contains("THIS SKIN! (1/3)", watched);
+        Assert.Matches(@"Countdown: 23:59:\d\d", watched);
+        Assert.DoesNotContain("WatchAdButton", watched.Substring(watched.IndexOf("ConditionRemaining")));
+
+        PlayerPrefs.SetInt("RewardedSkinCounter10", 2);
+        PlayerPrefs.SetString("RewardedSkinCountdown10", "None");
+        Scene.Restart();
+        string unlocked = Scene.Run("tap SkinsButton", "tap Card_Watcher/WatchAdButton", "tap RewardedSkinPopup/CloseButton",
+            "tap Card_Watcher/WatchAdButton", "tap RewardedSkinPopup/WatchAdButton", "ad watch", "screen");
+        Assert.Contains("[CongratsScreen]", unlocked);
+        Assert.Equal(1, PlayerPrefs.GetInt("Skin_Watcher"));
+    }
+
+    [Fact]
+    public void TheCooldownHidesTheWatchButtonForWatchAgainTimeLimitDays()
+    {
+        FirstGame(true);
+        PlayerPrefs.SetInt("RewardedSkinCounter10", 1);
+        PlayerPrefs.SetString("RewardedSkinCountdown10", DateTime.UtcNow.AddHours(-23).ToString());
+        string open = Scene.Run("tap SkinsButton", "tap Card_Watcher/WatchAdButton", "screen");
+        Assert.Matches(@"Countdown: 00:59:\d\d", open);
+        Assert.DoesNotContain("WatchAdButton", open.Substring(open.IndexOf("ConditionRemaining")));
+        Assert.Contains("nothing to tap", Scene.Run("tap RewardedSkinPopup/WatchAdButton"));
+
+        PlayerPrefs.SetString("RewardedSkinCountdown10", DateTime.UtcNow.AddHours(-25).ToString());
+        Assert.Contains("NoVideo: No video available", Scene.Run("wait 0.1", "screen"));
+        string again = Scene.Run("tap RewardedSkinPopup/CloseButton", "tap Card_Watcher/WatchAdButton",
+            "tap RewardedSkinPopup/WatchAdButton", "ad watch", "screen");
+        Assert.Contains("THIS SKIN! (2/3)", again);
+    }
+
+    [Fact]
+    public void TheFirstWheelSpinIsFreeLaterOnesNeedAWatchedAdAndTheSelectedSkinComesBack()
+    {
+        FirstGame(true);
+        Scene.Run("tap SkinsButton", "tap Card_Killer/TryButton", "wait 5.1");
+        Assert.Equal(4, Player.Type);
+        Assert.Contains("[GameScreen]", Scene.Run("screen"));
+        Die();
+        Scene.Run("tap RevivePopup/CloseButton");
+        Assert.Equal(0, GameManager.Instance.PlayerSkinIndex);
+
+        Assert.Contains("[Ads] RewardedVideo shown", Scene.Run("tap SkinsButton", "tap Card_Killer/TryButton", "wait 5.1"));
+        Scene.Run("ad close", "wait 0.5");
+        Assert.DoesNotContain("[GameScreen]", Scene.Run("screen"));
+
+        AdManager.Instance.RequestRewardedAd();
+        Scene.Run("tap Card_Killer/TryButton", "wait 5.1", "ad watch");
+        Assert.Equal(4, Player.Type);
         Assert.Contains("[GameScreen]", Scene.Run("screen"));
     }
 }
