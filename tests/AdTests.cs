@@ -194,23 +194,33 @@ public class AdTests
     }
 
     [Fact]
-    public void TheFirstWheelSpinIsFreeLaterOnesNeedAWatchedAdAndTheSelectedSkinComesBack()
+    public void TheFirstWheelSpinIsFreeALaterOneStartsTheTrialAfterAWatchedAdAndTheSelectedSkinComesBack()
     {
-        FirstGame(true);
-        Scene.Run("tap SkinsButton", "tap Card_Killer/TryButton", "wait 5.1");
+        Scene.Fresh();
+        // The skins screen is open under the first screen; closing the watch-ad popup loads a rewarded ad.
+        Scene.Run("ad fill", "tap Card_Watcher/WatchAdButton", "tap RewardedSkinPopup/CloseButton");
+        Assert.True(AdManager.Instance.IsRewardedAdLoaded());
+        string free = Scene.Run("tap Card_Killer/TryButton", "wait 5.1", "screen");
+        Assert.DoesNotContain("[Ads]", free);
+        Assert.Contains("[GameScreen]", free);
         Assert.Equal(4, Player.Type);
-        Assert.Contains("[GameScreen]", Scene.Run("screen"));
         Die();
         Scene.Run("tap RevivePopup/CloseButton");
         Assert.Equal(0, GameManager.Instance.PlayerSkinIndex);
 
         Assert.Contains("[Ads] RewardedVideo shown", Scene.Run("tap SkinsButton", "tap Card_Killer/TryButton", "wait 5.1"));
-        Scene.Run("ad close", "wait 0.5");
-        Assert.DoesNotContain("[GameScreen]", Scene.Run("screen"));
-
-        AdManager.Instance.RequestRewardedAd();
-        Scene.Run("tap Card_Killer/TryButton", "wait 5.1", "ad watch");
+        Assert.Contains("[GameScreen]", Scene.Run("ad watch", "screen"));
         Assert.Equal(4, Player.Type);
-        Assert.Contains("[GameScreen]", Scene.Run("screen"));
+    }
+
+    [Fact]
+    public void AClosedWheelAdGivesNothing()
+    {
+        Scene.Fresh();
+        PlayerPrefs.SetInt("TryButtonClicked", 1);
+        Scene.Run("ad fill", "tap Card_Watcher/WatchAdButton", "tap RewardedSkinPopup/CloseButton");
+        Assert.Contains("[Ads] RewardedVideo shown", Scene.Run("tap Card_Killer/TryButton", "wait 5.1"));
+        Assert.DoesNotContain("[GameScreen]", Scene.Run("ad close", "wait 0.5", "screen"));
+        Assert.False(Player.IsAlive);
     }
 }
