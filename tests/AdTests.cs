@@ -46,6 +46,7 @@ public class AdTests
     {
         Scene.Fresh();
         Scene.Run("ad fill", "tap FirstScreen/PlayButton", "wait 1.1");
+        // The player grew to 40, then lost some.
         Player.Mass = 40;
         Player.Mass = 25;
         Assert.Contains("Message: Continue with your max spin speed (40)", Die() + Scene.Run("screen"));
@@ -55,6 +56,7 @@ public class AdTests
         Assert.Equal(40, Player.Mass);
         Assert.Contains("[GameScreen]", Scene.Run("screen"));
 
+        // Even with an ad loaded again, a second death in the same game ends it.
         AdManager.Instance.RequestRewardedAd();
         Die();
         string screen = Scene.Run("screen");
@@ -72,8 +74,11 @@ public class AdTests
     [Fact]
     public void WithoutALoadedAdTheDeathEndsTheGame()
     {
-        FirstGame(false);
-        Assert.Contains("[MenuScreen]", Scene.Run("screen"));
+        Scene.Fresh();
+        Scene.Run("ad nofill", "tap FirstScreen/PlayButton", "wait 1.1");
+        string died = Die() + Scene.Run("screen", "ad fill");
+        Assert.DoesNotContain("[RevivePopup]", died);
+        Assert.Contains("[MenuScreen]", died);
     }
 
     [Fact]
@@ -113,9 +118,9 @@ public class AdTests
     public void AfterALongGameTheMenuShowsAnInterstitialAndBlocksTouchesForTwoSeconds()
     {
         Scene.Fresh();
-        Ads("interstitialMinPlayTime", 2f);
-        Ads("interstitialWaitTime", 4f);
-        Scene.Run("ad fill", "tap FirstScreen/PlayButton", "wait 3");
+        Ads("interstitialMinPlayTime", 1.5f);
+        Ads("interstitialWaitTime", 1.9f);
+        Scene.Run("ad fill", "tap FirstScreen/PlayButton", "wait 0.9");
         Die();
         Assert.Contains("[Ads] Interstitial shown", Scene.Run("tap RevivePopup/CloseButton"));
         Assert.Contains("nothing to tap", Scene.Run("wait 1.5", "tap MenuScreen/StartBiggerPanel/StartButton"));
