@@ -30,6 +30,14 @@ public class AdTests
         Scene.Run("resume");
     }
 
+    /// <summary>A returning player: the menu at load.</summary>
+    static void Returning()
+    {
+        Scene.Fresh();
+        PlayerPrefs.SetFloat("BestSurviveTime", 1f);
+        Scene.Restart();
+    }
+
     static int Count(string text, string part) { return Regex.Matches(text, Regex.Escape(part)).Count; }
 
     /// <summary>A fresh start, one game (its start ends the first rewarded gap) and the menu.</summary>
@@ -201,9 +209,9 @@ public class AdTests
     [Fact]
     public void TheFirstWheelSpinIsFreeALaterOneStartsTheTrialAfterAWatchedAdAndTheSelectedSkinComesBack()
     {
-        Scene.Fresh();
-        // The skins screen is open under the first screen; closing the watch-ad popup loads a rewarded ad.
-        Scene.Run("ad fill", "tap Card_Watcher/WatchAdButton", "tap RewardedSkinPopup/CloseButton");
+        Returning();
+        // Closing the watch-ad popup loads a rewarded ad.
+        Scene.Run("ad fill", "tap SkinsButton", "tap Card_Watcher/WatchAdButton", "tap RewardedSkinPopup/CloseButton");
         Assert.True(AdManager.Instance.IsRewardedAdLoaded());
         string free = Scene.Run("tap Card_Killer/TryButton", "wait 5.1", "screen");
         Assert.DoesNotContain("[Ads]", free);
@@ -221,9 +229,9 @@ public class AdTests
     [Fact]
     public void AClosedWheelAdGivesNothing()
     {
-        Scene.Fresh();
+        Returning();
         PlayerPrefs.SetInt("TryButtonClicked", 1);
-        Scene.Run("ad fill", "tap Card_Watcher/WatchAdButton", "tap RewardedSkinPopup/CloseButton");
+        Scene.Run("ad fill", "tap SkinsButton", "tap Card_Watcher/WatchAdButton", "tap RewardedSkinPopup/CloseButton");
         Assert.Contains("[Ads] RewardedVideo shown", Scene.Run("tap Card_Killer/TryButton", "wait 5.1"));
         Assert.DoesNotContain("[GameScreen]", Scene.Run("ad close", "wait 0.5", "screen"));
         Assert.False(Player.IsAlive);
