@@ -38,7 +38,8 @@ namespace UnityEngine
     public abstract class Collider2D : Behaviour
     {
         public bool isTrigger;
-        public Rigidbody2D attachedRigidbody { get { return GetComponentInParent<Rigidbody2D>(); } }
+        [NonSerialized] Rigidbody2D body;
+        public Rigidbody2D attachedRigidbody { get { return body != null ? body : (body = GetComponentInParent<Rigidbody2D>()); } }
         public Bounds bounds { get { return new Bounds(transform.position, Extent * 2); } }
         internal abstract Vector3 Extent { get; }
         /// <summary>The closest point of this collider to a point outside it.</summary>
@@ -131,7 +132,7 @@ namespace UnityEngine
         {
             foreach (Rigidbody2D body in bodies.ToArray())
             {
-                if (!body.simulated || !body.gameObject.activeInHierarchy) continue;
+                if (!body.simulated || (body.velocity.x == 0 && body.velocity.y == 0 && body.angularVelocity == 0) || !body.gameObject.activeInHierarchy) continue;
                 body.position += body.velocity * dt;
                 body.velocity *= 1f / (1f + body.drag * dt);
                 if (body.angularVelocity != 0) body.rotation += body.angularVelocity * dt;
