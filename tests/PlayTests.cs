@@ -255,8 +255,9 @@ public class PlayTests
         Put(Player, new Vector2(40, 20), 100);
         Put(small, new Vector2(42, 60), 30);
         Put(big, new Vector2(40, 60), 1000);
-        Scene.Run("wait 0.3");
+        Scene.Run("wait 0.05");
         Assert.Equal(small, target.GetValue(big.perception));
+        Scene.Run("wait 0.25");
         Assert.True(Vector2.Dot(small.MoveDirection, small.Position - big.Position) > 0);
         Assert.NotEqual(wandering, loner.MoveDirection);
         Assert.Null(target.GetValue(hunter.perception));
@@ -297,7 +298,9 @@ public class PlayTests
     [Fact]
     public void TheRankingShowsTheTopMassesAndThePlayersStats()
     {
-        string screen = Play("wait 0.6", "screen");
+        Play();
+        Alone();
+        string screen = Scene.Run("wait 0.6", "screen");
         Character top = Game.characters.OrderByDescending(c => c.Mass).First();
         Assert.Contains("Name1: " + top.name, screen);
         int[] scores = Enumerable.Range(1, 5).Select(i => int.Parse(Line(screen, "Score" + i))).ToArray();
