@@ -27,7 +27,7 @@ public class PlayTests
         foreach (Character c in Opponents) c.transform.parent.gameObject.SetActive(false);
     }
 
-    /// <summary>Puts a character and, next frame, clears the pellets around it.</summary>
+    /// <summary>Gives a character a mass and a place (taken at its next physics step) cleared of pellets.</summary>
     static void Put(Character c, Vector2 at, int mass)
     {
         c.SetPosition(at);
