@@ -31,10 +31,11 @@ public class CrossPromotionTests
         return output;
     }
 
-    /// <summary>Runs frames until done says so (the HTTP answers come in asynchronously), at most 5 s.</summary>
+    /// <summary>Runs frames until done says so (the HTTP answers come in asynchronously), at most 10 s of the clock.</summary>
     static string WaitFor(Func<string, bool> done, string output = "")
     {
-        for (int i = 0; i < 100 && !done(output); i++) output += Scene.Run("wait 0.05");
+        for (var clock = System.Diagnostics.Stopwatch.StartNew(); clock.ElapsedMilliseconds < 10000 && !done(output); System.Threading.Thread.Sleep(5))
+            output += Scene.Run("wait 0.05");
         return output;
     }
 

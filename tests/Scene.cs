@@ -15,6 +15,7 @@ public static class Scene
     {
         File.Delete(prefs);
         PlayerPrefs.FilePath = prefs;
+        AMR.AMRSDK.NoFill = false;
         return Capture(MainScene.Load);
     }
 
