@@ -22,14 +22,6 @@ public class AdTests
         typeof(AdManager).GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(AdManager.Instance, value);
     }
 
-    /// <summary>The game comes back after more than a minute in the background: a new session.</summary>
-    static void NewSession()
-    {
-        Scene.Run("pause");
-        typeof(Utils).GetField("pauseTime", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(Utils.instance, DateTime.Now.AddSeconds(-61));
-        Scene.Run("resume");
-    }
-
     /// <summary>A returning player: the menu at load.</summary>
     static void Returning()
     {
@@ -147,7 +139,7 @@ public class AdTests
         Ads("interstitialAdWaitIntervals", new[] { 0.2f, 0.5f, 1f });
         Ads("rewardedAdWaitIntervals", new[] { 0.2f, 0.5f, 1f });
         Ads("INT_AD_TIMEOUT_SEC", 1f);
-        NewSession();
+        Scene.NewSession();
         // The interstitial wait starts again.
         Assert.False(AdManager.Instance.CanShowInterstitialAd(31));
 

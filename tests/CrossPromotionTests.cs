@@ -63,9 +63,8 @@ public class CrossPromotionTests
             lock (server.Clicks) Assert.Equal(("com.example.puzzle", "https://play.google.com/store/apps/details?id=com.example.puzzle"), Assert.Single(server.Clicks));
 
             // A new session pushes the button out again.
-            Scene.Run("pause");
-            typeof(Utils).GetField("pauseTime", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(Utils.instance, DateTime.Now.AddSeconds(-61));
-            Scene.Run("resume", "wait 1");
+            Scene.NewSession();
+            Scene.Run("wait 1");
             Assert.Equal(new Vector2(-320, 400), Button.anchoredPosition);
         }
         finally { server.Stop(); File.Delete(server.ClicksLogPath); }

@@ -1,5 +1,4 @@
 // Jobs 1, 20, 25 and 26: launch, sessions, the AES helpers and the FPS label.
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -32,10 +31,7 @@ public class LaunchTests
         Scene.Run("pause", "wait 1", "resume");
         Assert.Equal(2, Utils.instance.SessionCount);
 
-        Scene.Run("pause");
-        FieldInfo pauseTime = typeof(Utils).GetField("pauseTime", BindingFlags.NonPublic | BindingFlags.Instance);
-        pauseTime.SetValue(Utils.instance, System.DateTime.Now.AddSeconds(-61));
-        Scene.Run("resume");
+        Scene.NewSession();
         Assert.Equal(3, Utils.instance.SessionCount);
     }
 

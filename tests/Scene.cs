@@ -31,6 +31,14 @@ public static class Scene
         return Capture(() => { foreach (string line in lines) Host.Run(line); });
     }
 
+    /// <summary>The game comes back after more than a minute in the background (Utils reads the clock): a new session.</summary>
+    public static string NewSession()
+    {
+        Run("pause");
+        typeof(Utils).GetField("pauseTime", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(Utils.instance, DateTime.Now.AddSeconds(-61));
+        return Run("resume");
+    }
+
     static string Capture(Action action)
     {
         TextWriter console = Console.Out;

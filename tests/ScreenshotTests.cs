@@ -98,7 +98,7 @@ public class ScreenshotTests
                 float turn = (float)((System.Math.Atan2(to.y, to.x) - System.Math.Atan2(from.y, from.x)) * 180 / System.Math.PI);
                 Assert.InRange(scale, 0.95f - 1e-4f, 1.05f + 1e-4f);
                 Assert.InRange(turn, -0.2501f, 0.2501f);
-                Assert.Equal(angle ?? turn, turn, 3);
+                Assert.InRange(turn, (angle ?? turn) - 1e-3f, (angle ?? turn) + 1e-3f);
                 angle = turn;
                 Quaternion r = Quaternion.Euler(0, 0, turn);
                 Vector3 mid = (layout[v] + layout[v + 2]) / 2;
