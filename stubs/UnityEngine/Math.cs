@@ -200,11 +200,6 @@ public struct Matrix4x4
         m00 * p.x + m01 * p.y + m02 * p.z + m03,
         m10 * p.x + m11 * p.y + m12 * p.z + m13,
         m20 * p.x + m21 * p.y + m22 * p.z + m23);
-    public Vector3 MultiplyPoint(Vector3 p)
-    {
-        float w = m30 * p.x + m31 * p.y + m32 * p.z + m33;
-        return MultiplyPoint3x4(p) / w;
-    }
 
     public static Matrix4x4 operator *(Matrix4x4 a, Matrix4x4 b)
     {
@@ -229,11 +224,7 @@ public struct Color
     public static Color black => new Color(0, 0, 0);
     public static Color clear => new Color(0, 0, 0, 0);
     public static Color red => new Color(1, 0, 0);
-    public static Color green => new Color(0, 1, 0);
-    public static Color blue => new Color(0, 0, 1);
     public static Color cyan => new Color(0, 1, 1);
-    public static Color yellow => new Color(1, 0.92156863f, 0.015686275f);
-    public static Color gray => new Color(0.5f, 0.5f, 0.5f);
 
     public static Color Lerp(Color x, Color y, float t)
     {
@@ -305,11 +296,6 @@ public struct Bounds
         Vector3 lo = min, hi = max;
         return new Vector3(Mathf.Clamp(p.x, lo.x, hi.x), Mathf.Clamp(p.y, lo.y, hi.y), Mathf.Clamp(p.z, lo.z, hi.z));
     }
-    public bool Intersects(Bounds o)
-    {
-        Vector3 lo = min, hi = max, olo = o.min, ohi = o.max;
-        return lo.x <= ohi.x && hi.x >= olo.x && lo.y <= ohi.y && hi.y >= olo.y && lo.z <= ohi.z && hi.z >= olo.z;
-    }
 }
 
 public static class Mathf
@@ -317,8 +303,6 @@ public static class Mathf
     public const float PI = (float)Math.PI;
     public const float Deg2Rad = PI / 180f;
     public const float Rad2Deg = 180f / PI;
-    public const float Epsilon = float.Epsilon;
-    public const float Infinity = float.PositiveInfinity;
 
     public static float Sin(float f) => (float)Math.Sin(f);
     public static float Cos(float f) => (float)Math.Cos(f);
@@ -330,12 +314,8 @@ public static class Mathf
     public static int Abs(int v) => Math.Abs(v);
     public static float Min(float a, float b) => a < b ? a : b;
     public static int Min(int a, int b) => a < b ? a : b;
-    public static float Min(params float[] values) => values.Length == 0 ? 0f : values.Min();
-    public static int Min(params int[] values) => values.Length == 0 ? 0 : values.Min();
     public static float Max(float a, float b) => a > b ? a : b;
     public static int Max(int a, int b) => a > b ? a : b;
-    public static float Max(params float[] values) => values.Length == 0 ? 0f : values.Max();
-    public static int Max(params int[] values) => values.Length == 0 ? 0 : values.Max();
     public static float Clamp(float value, float min, float max) => value < min ? min : value > max ? max : value;
     public static int Clamp(int value, int min, int max) => value < min ? min : value > max ? max : value;
     public static float Clamp01(float value) => Clamp(value, 0f, 1f);
@@ -344,12 +324,8 @@ public static class Mathf
         Math.Abs(target - current) <= maxDelta ? target : current + Sign(target - current) * maxDelta;
     // Unity rounds halves to the even neighbour (System.Math.Round).
     public static float Round(float f) => (float)Math.Round(f);
-    public static int RoundToInt(float f) => (int)Math.Round(f);
     public static int CeilToInt(float f) => (int)Math.Ceiling(f);
-    public static int FloorToInt(float f) => (int)Math.Floor(f);
     public static float Sign(float f) => f >= 0f ? 1f : -1f;
-    public static bool Approximately(float a, float b) =>
-        Math.Abs(b - a) < Math.Max(1E-06f * Math.Max(Math.Abs(a), Math.Abs(b)), Epsilon * 8f);
 }
 
 // One seedable generator behind all of Unity's Random calls.

@@ -8,7 +8,7 @@ using System.Threading.Tasks;
 
 namespace UnityEngine.Networking
 {
-    public class UnityWebRequest : IDisposable
+    public class UnityWebRequest
     {
         static readonly HttpClient client = new HttpClient { Timeout = Timeout.InfiniteTimeSpan };
 
@@ -21,21 +21,13 @@ namespace UnityEngine.Networking
         public string error { get; private set; }
         public bool isNetworkError { get; private set; }
         public bool isHttpError { get { return responseCode >= 400; } }
-        public bool isDone { get { return operation != null && operation.isDone; } }
 
-        Dictionary<string, string> form;
         UnityWebRequestAsyncOperation operation;
         CancellationTokenSource cancel;
 
         public UnityWebRequest(string url, string method) { this.url = url; this.method = method; }
 
         public static UnityWebRequest Get(string uri) { return new UnityWebRequest(uri, "GET") { downloadHandler = new DownloadHandler() }; }
-
-        // Posts the fields form-encoded.
-        public static UnityWebRequest Post(string uri, Dictionary<string, string> formFields)
-        {
-            return new UnityWebRequest(uri, "POST") { downloadHandler = new DownloadHandler(), form = formFields };
-        }
 
         public UnityWebRequestAsyncOperation SendWebRequest()
         {
@@ -52,7 +44,6 @@ namespace UnityEngine.Networking
             {
                 using (var message = new HttpRequestMessage(new HttpMethod(method), url))
                 {
-                    if (form != null) message.Content = new FormUrlEncodedContent(form);
                     using (HttpResponseMessage response = await client.SendAsync(message, token))
                     {
                         byte[] data = await response.Content.ReadAsByteArrayAsync(token);
@@ -65,11 +56,6 @@ namespace UnityEngine.Networking
             catch (OperationCanceledException) { isNetworkError = true; error = "Request timeout"; }
             catch (Exception e) { isNetworkError = true; error = e.Message; }
             operation.Done();
-        }
-
-        public void Dispose()
-        {
-            if (cancel != null && !isDone) cancel.Cancel();
         }
     }
 

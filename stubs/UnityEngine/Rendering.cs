@@ -210,18 +210,15 @@ namespace UnityEngine
     public class Animator : Behaviour
     {
         [NonSerialized] string state;
-        [NonSerialized] float stateTime;
         [NonSerialized] Dictionary<string, float> floats = new Dictionary<string, float>();
         [NonSerialized] Dictionary<string, bool> bools = new Dictionary<string, bool>();
 
-        // Host-facing: the state last played and its normalized start time.
+        // Host-facing: the state last played.
         public string CurrentState { get { return state; } }
-        public float CurrentStateTime { get { return stateTime; } }
 
         public void Play(string stateName, int layer = -1, float normalizedTime = float.NegativeInfinity)
         {
             state = stateName;
-            stateTime = float.IsNegativeInfinity(normalizedTime) ? 0f : normalizedTime;
         }
         public void SetFloat(string name, float value) { floats[name] = value; }
         public float GetFloat(string name) { return floats.TryGetValue(name, out float v) ? v : 0f; }

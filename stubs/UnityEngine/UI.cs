@@ -7,8 +7,6 @@ namespace UnityEngine
     public class CanvasGroup : Behaviour
     {
         public bool interactable = true;
-        public float alpha = 1f;
-        public bool blocksRaycasts = true;
     }
 }
 
