@@ -1,4 +1,4 @@
-// Stand-in for the Google Play Games sign-in and leaderboard service: the local user signs in at once; it keeps the best score per leaderboard.
+// Stand-in for the games sign-in and leaderboard service (GooglePlayGames): the local user signs in at once; it keeps the best score per leaderboard.
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -10,7 +10,7 @@ public class LaunchTests
         Scene.Fresh();
         string screen = Scene.Run("screen");
         Assert.Contains("[FirstScreen]", screen);
-        Assert.Contains("NameInput: fisp.io", screen);
+        Assert.Contains("NameInput: " + Values.Instance.PlayerName, screen);
         Assert.DoesNotContain("[MenuScreen]", screen);
 
         PlayerPrefs.SetFloat("BestSurviveTime", 12f);

@@ -98,7 +98,7 @@ public class ServiceTests
         typeof(RatePopupValues).GetField("minGameTime", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(Values.Instance.rate, 2);
         EndGame("ad nofill", "tap MenuScreen/PlayButton", "wait 2");
         string screen = Scene.Run("screen");
-        Assert.Contains("Title: Do you enjoy playing fisp.io?", screen);
+        Assert.Contains("Title: Do you enjoy playing", screen);
         Assert.Contains("LaterButton: (button)", screen);
         Scene.Run("tap RatePopup/Panel/LaterButton");
         Assert.False(RatePopup.instance.panel.activeSelf);

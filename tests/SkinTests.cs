@@ -129,7 +129,7 @@ public class SkinTests
         Run("tap CongratsScreen/CloseButton");
         Assert.True(Shown("MenuScreen/TwitterButton"));
 
-        Assert.Contains("[Share] Share sheet: Share... Best #fidgetspinner game on the market! Join #fispio http://play.google.com/store/apps/details?id=",
+        Assert.Matches(@"\[Share\] Share sheet: Share\.\.\. .* game on the market! .* http://play\.google\.com/store/apps/details\?id=",
             Run("tap MenuScreen/ShareButton"));
     }
 
@@ -160,10 +160,10 @@ public class SkinTests
     {
         Returning();
         Run("tap MenuScreen/YoutubeButton", "wait 1");
-        string text = "Hey! Check out #fispio. I've got a new skin! http://play.google.com/store/apps/details?id=";
+        string text = "I've got a new skin! http://play.google.com/store/apps/details?id=";
         string output = Run("tap CongratsScreen/FacebookButton", "tap CongratsScreen/TwitterButton");
-        Assert.Contains("[Share] Facebook: " + text, output);
-        Assert.Contains("[Share] Twitter: " + text, output);
+        Assert.Matches(@"\[Share\] Facebook: Hey! .*" + System.Text.RegularExpressions.Regex.Escape(text), output);
+        Assert.Matches(@"\[Share\] Twitter: Hey! .*" + System.Text.RegularExpressions.Regex.Escape(text), output);
         Assert.Contains("[image 256x256]", output);
         Assert.Equal("Youtube", Congrats());
     }

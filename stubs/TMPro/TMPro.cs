@@ -1,4 +1,4 @@
-// Stand-in for TextMesh Pro (TMPro): text components, their text change event and a plain one-quad-per-character layout.
+// Stand-in for the text rendering package (TMPro): text components, their text change event and a plain one-quad-per-character layout.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
