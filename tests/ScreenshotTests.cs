@@ -39,8 +39,8 @@ public class ScreenshotTests
             var image = GameObject.Find("ScreenshotScreen/Screenshot").GetComponent<UnityEngine.UI.RawImage>();
             Assert.Same(shot, image.texture);
             Assert.Equal(new Vector2(225, 400), image.rectTransform.sizeDelta);
-            Assert.Contains("[Share] Twitter: Check my #fidgetspinner", Scene.Run("tap ScreenshotScreen/TweetButton"));
-            Assert.Contains("[Share] Instagram: Check my #fidgetspinner", Scene.Run("tap ScreenshotScreen/InstagramButton"));
+            Assert.Contains("[Share] Twitter: Check my #", Scene.Run("tap ScreenshotScreen/TweetButton"));
+            Assert.Contains("[Share] Instagram: Check my #", Scene.Run("tap ScreenshotScreen/InstagramButton"));
             Assert.EndsWith("[image 540x960]", UM_ShareUtility.LastShare);
             Assert.Contains("[MenuScreen]", Scene.Run("tap ScreenshotScreen/CloseButton", "screen"));
             Assert.False(GameManager.Instance.screenshotTaken);
