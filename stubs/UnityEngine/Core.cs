@@ -149,7 +149,7 @@ namespace UnityEngine
                 if (this is MonoBehaviour mb && gameObject.activeInHierarchy && mb.awoken)
                 {
                     if (value) Engine.Send(mb, "OnEnable");
-                    else Engine.Disable(mb);
+                    else Engine.Send(mb, "OnDisable");
                 }
             }
         }

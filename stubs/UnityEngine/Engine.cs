@@ -62,10 +62,11 @@ namespace UnityEngine
             if (mb.enabled && mb.gameObject.activeInHierarchy) Send(mb, "OnEnable");
         }
 
-        internal static void Disable(MonoBehaviour mb)
+        /// <summary>Its object goes inactive or away: OnDisable if it was enabled, and its coroutines stop.</summary>
+        internal static void Deactivate(MonoBehaviour mb)
         {
+            if (mb.enabled) Send(mb, "OnDisable");
             mb.StopAllCoroutines();
-            Send(mb, "OnDisable");
         }
 
         internal static void ChangeActive(GameObject go, bool value)
@@ -77,11 +78,7 @@ namespace UnityEngine
             {
                 bool now = scripts[i].gameObject.activeInHierarchy;
                 if (now && !before[i]) Activate(scripts[i]);
-                else if (!now && before[i] && scripts[i].awoken)
-                {
-                    if (scripts[i].enabled) Send(scripts[i], "OnDisable");
-                    scripts[i].StopAllCoroutines();
-                }
+                else if (!now && before[i] && scripts[i].awoken) Deactivate(scripts[i]);
             }
         }
 
@@ -178,8 +175,7 @@ namespace UnityEngine
             }
             else if (o is MonoBehaviour mb)
             {
-                if (mb.awoken && mb.isActiveAndEnabled) Send(mb, "OnDisable");
-                mb.StopAllCoroutines();
+                if (mb.awoken && mb.gameObject.activeInHierarchy) Deactivate(mb);
                 if (mb.awoken) Send(mb, "OnDestroy");
                 behaviours.Remove(mb);
             }
