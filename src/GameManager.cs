@@ -355,7 +355,6 @@ public class GameManager : MonoBehaviour
         if (!revived)
         {
             // Without a revive the first life is the whole game.
-            lifeOneLength = LastGameLenght;
             ScoreManager.LastMassB4Revive = mass;
             ScoreManager.LastKillB4Revive = kills;
             ScoreManager.LastSurviveTimeB4Revive = survive;
