@@ -22,14 +22,6 @@ public class AdTests
         typeof(AdManager).GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(AdManager.Instance, value);
     }
 
-    /// <summary>A returning player: the menu at load.</summary>
-    static void Returning()
-    {
-        Scene.Fresh();
-        PlayerPrefs.SetFloat("BestSurviveTime", 1f);
-        Scene.Restart();
-    }
-
     static int Count(string text, string part) { return Regex.Matches(text, Regex.Escape(part)).Count; }
 
     /// <summary>A fresh start, one game (its start ends the first rewarded gap) and the menu.</summary>
@@ -201,7 +193,7 @@ public class AdTests
     [Fact]
     public void TheFirstWheelSpinIsFreeALaterOneStartsTheTrialAfterAWatchedAdAndTheSelectedSkinComesBack()
     {
-        Returning();
+        Scene.Returning();
         // Closing the watch-ad popup loads a rewarded ad.
         Scene.Run("ad fill", "tap SkinsButton", "tap Card_Watcher/WatchAdButton", "tap RewardedSkinPopup/CloseButton");
         Assert.True(AdManager.Instance.IsRewardedAdLoaded());
@@ -221,7 +213,7 @@ public class AdTests
     [Fact]
     public void AClosedWheelAdGivesNothing()
     {
-        Returning();
+        Scene.Returning();
         PlayerPrefs.SetInt("TryButtonClicked", 1);
         Scene.Run("ad fill", "tap SkinsButton", "tap Card_Watcher/WatchAdButton", "tap RewardedSkinPopup/CloseButton");
         Assert.Contains("[Ads] RewardedVideo shown", Scene.Run("tap Card_Killer/TryButton", "wait 5.1"));

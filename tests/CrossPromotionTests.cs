@@ -24,9 +24,7 @@ public class CrossPromotionTests
     static string StartAt(int port)
     {
         Environment.SetEnvironmentVariable("CROSSPROMO_PORT", port.ToString());
-        Scene.Fresh();
-        PlayerPrefs.SetFloat("BestSurviveTime", 5f);
-        string output = Scene.Restart();
+        string output = Scene.Returning();
         Environment.SetEnvironmentVariable("CROSSPROMO_PORT", null);
         return output;
     }

@@ -25,6 +25,15 @@ public static class Scene
         return Capture(() => { Host.Run("quit"); MainScene.Load(); });
     }
 
+    /// <summary>A returning player (a game played, so the menu opens at load) with the given saved values.</summary>
+    public static string Returning(params (string key, int value)[] saved)
+    {
+        Fresh();
+        PlayerPrefs.SetFloat("BestSurviveTime", 12f);
+        foreach (var (key, value) in saved) PlayerPrefs.SetInt(key, value);
+        return Restart();
+    }
+
     /// <summary>Runs host input lines and returns what the game printed.</summary>
     public static string Run(params string[] lines)
     {

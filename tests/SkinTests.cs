@@ -19,19 +19,10 @@ public class SkinTests
         return output;
     }
 
-    /// <summary>A returning player (the menu at load) with the given saved values.</summary>
-    static void Returning(params (string key, int value)[] saved)
-    {
-        Scene.Fresh();
-        PlayerPrefs.SetFloat("BestSurviveTime", 12f);
-        foreach (var (key, value) in saved) PlayerPrefs.SetInt(key, value);
-        Scene.Restart();
-    }
-
     [Fact]
     public void SkinsScreenSelectsACardBrowsesTheBasicVariantsAndShowsLockedConditionsWithProgress()
     {
-        Returning(("Skin_Killer", 1), ("TotalKillCount", 7));
+        Scene.Returning(("Skin_Killer", 1), ("TotalKillCount", 7));
         string screen = Run("tap SkinButtonContainer/SkinsButton", "screen");
         Assert.Contains("Name: Basic", screen);
         Assert.Equal("Basic Red level 1", Image("Card_Basic/Image"));
@@ -67,7 +58,7 @@ public class SkinTests
     [Fact]
     public void ConditionsMetAtTheGameEndUnlockAndSelectTheirSkinsShownOneByOneThenTheScreenshot()
     {
-        Returning(("PlayTimes", 9));
+        Scene.Returning(("PlayTimes", 9));
         PlayerPrefs.SetString("LastDailyPlayDate", DateTime.UtcNow.AddDays(-1).ToString());
         string output = Run("ad nofill", "tap MenuScreen/PlayButton", "wait 0.5", "tap GameScreen/ScreenshotButton");
         GameManager.Instance.PlayerCharacter.Finalize();
@@ -102,7 +93,7 @@ public class SkinTests
     [Fact]
     public void SocialButtonTriesTheAppThenThePageUnlocksThatSkinAndTurnsToTheNextPlatform()
     {
-        Returning();
+        Scene.Returning();
         string output = Run("tap MenuScreen/YoutubeButton", "wait 0.7");
         Assert.Contains("OpenURL https://youtube.com/examplestudio", output);
         Assert.DoesNotContain("OpenURL https://www.youtube.com/examplestudio", output);
@@ -136,7 +127,7 @@ public class SkinTests
     [Fact]
     public void AfterEachPlatformTheButtonSkipsOpenSkinsAndOnceAllAreOpenItCycles()
     {
-        Returning(("Skin_Twitter", 1));
+        Scene.Returning(("Skin_Twitter", 1));
         PlayerPrefs.SetString("CurrentButton", "Facebook");
         Scene.Restart();
         foreach (string next in new[] { "Youtube", "Instagram", "Facebook", "Twitter" })
@@ -158,7 +149,7 @@ public class SkinTests
     [Fact]
     public void CongratsSharesTheNewSkinsImageWithTheTextOnFacebookAndTwitter()
     {
-        Returning();
+        Scene.Returning();
         Run("tap MenuScreen/YoutubeButton", "wait 1");
         string text = "I've got a new skin! http://play.google.com/store/apps/details?id=";
         string output = Run("tap CongratsScreen/FacebookButton", "tap CongratsScreen/TwitterButton");
@@ -171,7 +162,7 @@ public class SkinTests
     [Fact]
     public void NewSkinBannersShowForANewPlayerAndStopOnceTheSkinsScreenWasSeen()
     {
-        Returning();
+        Scene.Returning();
         Scene.Restart();
         string screen = Scene.Run("screen");
         Assert.Contains("NewSkinBanner: NEW SKINS!", screen);
