@@ -39,7 +39,20 @@ public class CrossPromotionHandler : MonoBehaviour
         Result = null;
     }
 
-    void Start()
+    void OnEnable()
+    {
+        Utils.OnSessionCountChanged += Utils_OnSessionCountChanged;
+    }
+
+    void OnDisable()
+    {
+        Utils.OnSessionCountChanged -= Utils_OnSessionCountChanged;
+    }
+
+    /// <summary>
+    /// A promotion is asked for at launch and again at each new session, which pushes the button out.
+    /// </summary>
+    void Utils_OnSessionCountChanged()
     {
         if (string.IsNullOrEmpty(serverUrl))
         {

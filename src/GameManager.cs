@@ -89,6 +89,8 @@ public class GameManager : MonoBehaviour
 
     Character lastHitA, lastHitB;
     float lastHitTime = -1;
+    Character lastWallHit;
+    float lastWallHitTime = -1;
 
     void Awake()
     {
@@ -220,6 +222,12 @@ public class GameManager : MonoBehaviour
     /// </summary>
     public void CharacterCollision(Character c, ContactPoint2D contact)
     {
+        // A character that touches two wall pieces in the same step is hit once.
+        if (c == lastWallHit && Time.time == lastWallHitTime)
+            return;
+        lastWallHit = c;
+        lastWallHitTime = Time.time;
+
         c.GiveForce(contact.normal, Values.Instance.HitForce);
         LoseMass(c, Values.Instance.WallDamage, contact.normal);
     }

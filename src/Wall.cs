@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Marks an arena wall (tag Wall, layer 12). Characters bounce off it and AI perception flees it.
+/// Marks an arena wall (tag Wall, layer 10). Characters bounce off it and AI perception flees it.
 /// </summary>
 public class Wall : MonoBehaviour
 {

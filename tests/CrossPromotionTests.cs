@@ -56,14 +56,17 @@ public class CrossPromotionTests
             Assert.Equal(png[19], button.appIcon.sprite.texture.width);
             Assert.Equal(png[23], button.appIcon.sprite.texture.height);
 
+            // A new session pushes the button out, asks the server again and slides the button in again.
+            CrossPromotionHandler.CrosspromoLoaded = false;
+            Scene.NewSession();
+            Assert.Equal(new Vector2(-320, 400), Button.anchoredPosition);
+            WaitFor(_ => CrossPromotionHandler.CrosspromoLoaded);
+            Scene.Run("wait 0.6");
+            Assert.Equal(new Vector2(25, 400), Button.anchoredPosition);
+
             string opened = WaitFor(o => o.Contains("OpenURL"), Scene.Run("tap MenuScreen/CrossPromotionButton"));
             Assert.Contains("OpenURL https://play.google.com/store/apps/details?id=com.example.puzzle", opened);
             lock (server.Clicks) Assert.Equal(("com.example.puzzle", "https://play.google.com/store/apps/details?id=com.example.puzzle"), Assert.Single(server.Clicks));
-
-            // A new session pushes the button out again.
-            Scene.NewSession();
-            Scene.Run("wait 1");
-            Assert.Equal(new Vector2(-320, 400), Button.anchoredPosition);
         }
         finally { server.Stop(); File.Delete(server.ClicksLogPath); }
     }

@@ -133,7 +133,7 @@ public class PlayTests
         Assert.False(pellet.IsAlive);
         Assert.Equal(192, Player.Mass);
         Assert.Equal("Basic Red level 2", Player.transform.parent.GetComponentInChildren<SpriteRenderer>().sprite.name);
-        Assert.Equal(1.75f, Player.magnet.cCollider.radius);
+        Assert.Equal(Values.Instance.MagnetRange + Values.Instance.MagnetGrowAmount, Player.magnet.cCollider.radius);
 
         // The field keeps 1000 pellets in reserve: what is over that goes back on the field.
         foreach (Collectible c in Pellets.Take(260).ToList()) c.Finalize();
@@ -147,6 +147,11 @@ public class PlayTests
         pellet.InitializeWithMove(1, 1, Color.red, bubble.transform.position + new Vector3(bubble.transform.localScale.x / 2 + 0.4f, 0), new Vector2(-200, 0));
         Scene.Run("wait 0.05");
         Assert.True(pellet.Velocity.x > 0);
+
+        // A top of the last level still pulls the field's pellets it passes.
+        Put(Player, new Vector2(20, 40), 2000);
+        Scene.Run("stick 1 0", "wait 3");
+        Assert.True(Player.Mass > 2000);
     }
 
     [Fact]
@@ -159,7 +164,7 @@ public class PlayTests
         {
             Player.Mass = firsts[level];
             Assert.Equal("Basic Red level " + (level + 1), sprite.sprite.name);
-            Assert.Equal(1.5f + level * 0.25f, Player.magnet.cCollider.radius);
+            Assert.Equal(Values.Instance.MagnetRange + level * Values.Instance.MagnetGrowAmount, Player.magnet.cCollider.radius);
             Player.Mass = firsts[level] - 1;
             Assert.Equal("Basic Red level " + System.Math.Max(level, 1), sprite.sprite.name);
         }
@@ -181,7 +186,7 @@ public class PlayTests
         Assert.Equal(1, Player.KillCount);
         Assert.True(FollowingCamera.instance.Cam.orthographicSize > Values.Instance.InitialCameraSize);
 
-        Put(Player, new Vector2(0.3f, 40), 150);
+        Put(Player, new Vector2(0.3f, 40), 150); // on the seam of two wall pieces: one hit
         Scene.Run("wait 0.1");
         Assert.Equal(150 - Values.Instance.WallDamage, Player.Mass);
         Assert.True(Player.Position.x > 0.5f);
@@ -205,6 +210,13 @@ public class PlayTests
         Scene.Run("wait 0.2");
         Assert.True(Vector2.Distance(Player.Position, peer.Position) > 1.5f);
         Assert.True(Player.IsAlive && peer.IsAlive);
+
+        // A knock-back into a wall stops at the wall.
+        Unhit(Player);
+        Put(Player, new Vector2(2, 40), 150);
+        Player.GiveForce(new Vector2(-1, 0), Values.Instance.HitForce);
+        Scene.Run("wait 0.8");
+        Assert.InRange(Player.Position.x, 0.49f, 0.6f);
     }
 
     [Fact]
@@ -271,6 +283,14 @@ public class PlayTests
         Scene.Run("wait 0.05");
         Assert.True(big.BoostEnabled);
         Assert.Equal(Values.Instance.CharacterMaxSpeed, big.Speed);
+
+        // Near a wall it sees the wall pieces beside it and turns away from them.
+        Put(loner, new Vector2(2, 70), 100);
+        Scene.Run("wait 0.05");
+        Assert.NotEmpty((List<Wall>)typeof(AIPerception).GetField("walls", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(loner.perception));
+        Scene.Run("wait 0.25");
+        Assert.True(loner.MoveDirection.x > 0.5f);
+        Assert.Equal(100, loner.Mass);
 
         Game.respawnDelay = 0.5f;
         Kill(loner);

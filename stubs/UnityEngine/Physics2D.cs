@@ -1,5 +1,6 @@
 // Stand-in for Unity's 2D physics, plain: bodies move by their velocity, colliders report the overlaps that begin
-// (trigger or collision callbacks) and answer circle queries by layer mask. There is no collision response.
+// (trigger or collision callbacks) and answer circle queries by layer mask. The only collision response: a solid
+// collider without a body (a wall) stops a body.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -152,6 +153,12 @@ namespace UnityEngine
                     if (!touching.Contains(pair)) begun.Add(pair);
                 }
             touching = now;
+            foreach (var (a, b) in now)
+            {
+                if (a.isTrigger || b.isTrigger) continue;
+                if (a.attachedRigidbody == null) Separate(b, a);
+                else if (b.attachedRigidbody == null) Separate(a, b);
+            }
             foreach (var (a, b) in begun)
             {
                 if (a.destroyed || b.destroyed) continue;
@@ -166,6 +173,24 @@ namespace UnityEngine
                     Tell(b, "OnCollisionEnter2D", Contact(b, a));
                 }
             }
+        }
+
+        /// <summary>Moves a body that overlaps a solid collider out along the normal; it loses its velocity into it.</summary>
+        static void Separate(Collider2D moving, Collider2D solid)
+        {
+            Rigidbody2D body = moving.attachedRigidbody;
+            if (body.isKinematic) return;
+            Vector2 centre = moving.transform.position, away = centre - solid.Closest(centre);
+            float depth = moving.Radius - away.magnitude;
+            if (away == Vector2.zero)
+            {
+                // The centre is inside: out past the whole collider.
+                away = centre - (Vector2)solid.transform.position;
+                depth = moving.Radius + solid.Extent.magnitude;
+            }
+            away = away.normalized;
+            body.position += away * depth;
+            body.velocity -= away * Mathf.Min(0, Vector2.Dot(body.velocity, away));
         }
 
         /// <summary>What the receiver learns: the other collider, and a contact whose normal points away from it.</summary>
