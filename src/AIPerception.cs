@@ -80,6 +80,8 @@ public class AIPerception : Perception
 
         if (!hunting)
         {
+            // The target is picked afresh among the enemies in vision.
+            nextTarget = null;
             for (int i = 0; i < enemies.Count; i++)
             {
                 // At 12 mass or less, this character flees every nearby enemy whatever its size.

@@ -81,8 +81,8 @@ public class AdManager : MonoBehaviour
 
     void Awake()
     {
-        // Keeps the first instance; a later copy destroys its own GameObject but still runs the
-        // SDK setup below.
+        // Keeps the first instance; a later copy destroys its own GameObject and skips the SDK
+        // setup below, so the SDK's callbacks stay with the live instance.
         if (instance == null)
         {
             instance = this;
@@ -90,6 +90,7 @@ public class AdManager : MonoBehaviour
         else
         {
             Destroy(gameObject);
+            return;
         }
 
         var config = new AMRSdkConfig

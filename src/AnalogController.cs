@@ -97,13 +97,14 @@ public class AnalogController : MonoBehaviour, IPointerEnterHandler, IBeginDragH
 
 	public void OnBeginDrag (PointerEventData eventData)
 	{
-        // pointerId is used as an index into Input.touches, so it must be a valid touch index.
-        // Anything else, such as a mouse pointer, is refused.
-        if (eventData.pointerId < Input.touchCount && Input.touchCount > 0)
+        // pointerId is a touch's fingerId, so the touch with that fingerId is looked up in
+        // Input.touches. Anything else, such as a mouse pointer, is refused.
+        int touchIndex = System.Array.FindIndex(Input.touches, touch => touch.fingerId == eventData.pointerId);
+        if (touchIndex > -1)
         {
             // While one finger owns the stick, a second finger's drag is refused by clearing
             // pointerDrag.
-            if (analogData.isActive && Input.GetTouch(eventData.pointerId).fingerId != fingerId)
+            if (analogData.isActive && Input.GetTouch(touchIndex).fingerId != fingerId)
             {
                 eventData.pointerDrag = null;
             }
@@ -113,8 +114,8 @@ public class AnalogController : MonoBehaviour, IPointerEnterHandler, IBeginDragH
 
                 prevStatus = analogData.isActive;
                 analogData.isActive = true;
-                fingerId = Input.GetTouch(eventData.pointerId).fingerId;
-                currPointerId = eventData.pointerId;
+                fingerId = Input.GetTouch(touchIndex).fingerId;
+                currPointerId = touchIndex;
                 // The drag origin is the knob's position in canvas-scaled units. Later offsets are
                 // measured from it.
                 firstTouchPos = analogstick.rectTransform.position * Values.Instance.CanvasScale;

@@ -21,10 +21,10 @@ public class BoostButton : MonoBehaviour, IPointerEnterHandler, IPointerExitHand
     }
 
     /// <summary>
-    /// Disabling leaves IsTouching true. OnEnable resets it to false.
+    /// A disabled button is not touched.
     /// </summary>
     void OnDisable()
     {
-        isTouching = true;
+        isTouching = false;
     }
 }

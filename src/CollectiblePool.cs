@@ -95,11 +95,12 @@ public class CollectiblePool : MonoBehaviour
     HashSet<Collectible> collectiblesOnField;
     public Collectible GetCollectible()
     {
-        // New pellets are only created while the total stays under 1750; freshly created ones are
-        // not added to the on-field set.
+        // New pellets are only created while the total stays under 1750; like the others they
+        // join the on-field set.
         if(collectibles.Count == 0 && colCount < spawnCount + explotionCount)
         {
             tempCollectible = CreateCollectible();
+            collectiblesOnField.Add(tempCollectible);
             initializeList.Add(tempCollectible);
             return tempCollectible;
         }

@@ -17,7 +17,7 @@ public class MultipleSkinItem : SkinItem
     {
         base.Start();
 
-        for (int i = startSkinIndex; i < endSkinIndex; i++)
+        for (int i = startSkinIndex; i <= endSkinIndex; i++)
         {
             skinIndex = i;
             Opened = true;

@@ -36,7 +36,6 @@ public class Steering : MonoBehaviour
         else
         {
             displacement = Rotate(displacement, Random.Range(0.0f, 1.0f) * AngleChange - AngleChange * .5f);
-            displacement = displacement * AICircleRadius;
         }
         Vector2 D = direction;
         D = D * AICircleDistance;
@@ -62,7 +61,10 @@ public class Steering : MonoBehaviour
         {
             Vector2 closestPoint = obstacle.bounds.ClosestPoint(position);
             desired = Steering.Flee(direction, closestPoint, position, speed);
-            desired /= (closestPoint - position).sqrMagnitude;
+            // Inside the bounds the closest point is the position itself; a zero distance divides
+            // nothing.
+            if (closestPoint != position)
+                desired /= (closestPoint - position).sqrMagnitude;
             desired *= Values.Instance.AIAvoidCollisionForce;
         }
         return desired;
@@ -83,14 +85,14 @@ public class Steering : MonoBehaviour
         {
             Vector2 closestPoint = position;
             if (position.x + 1 > Values.Instance.AreaSize)
-                position.x++;
+                closestPoint.x++;
             else if (position.x - 1 < 0)
-                position.x--;
+                closestPoint.x--;
 
             if (position.y + 1 > Values.Instance.AreaSize)
-                position.y++;
+                closestPoint.y++;
             else if (position.y - 1 < 0)
-                position.y--;
+                closestPoint.y--;
 
             desired = Steering.Flee(direction, closestPoint, position, speed);
             desired /= (closestPoint - position).sqrMagnitude;

@@ -37,6 +37,8 @@ public class AdTests
     public void AWatchedAdRevivesOnceAGameAtTheMaxMassAndCloseEndsTheGame()
     {
         Scene.Fresh();
+        // A second AdManager destroys itself and leaves the ad network's answers to the first.
+        UnityEngine.Object.Instantiate(AdManager.Instance.gameObject);
         Scene.Run("ad fill", "tap FirstScreen/PlayButton", "wait 1.1");
         // The player grew to 40, then lost some.
         Player.Mass = 40;

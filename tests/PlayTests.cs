@@ -99,6 +99,17 @@ public class PlayTests
         Assert.True(Player.Mass < 500);
         Scene.Run("boost off", "wait 0.1");
         Assert.Equal(Values.Instance.CharacterInitialSpeed, Player.Speed);
+        Scene.Run("boost on");
+        Player.boostButton.gameObject.SetActive(false);
+        Assert.False(Player.boostButton.IsTouching);
+
+        // Two fingers down, the first lifts: the other one (finger 1, now the only touch) takes the stick.
+        AnalogController stick = Object.FindAnyObjectByType<AnalogController>();
+        Input.touchList.Add(new Touch { fingerId = 1, position = stick.transform.parent.position });
+        var pointer = new UnityEngine.EventSystems.PointerEventData(null) { pointerId = 1 };
+        stick.OnBeginDrag(pointer);
+        Assert.Equal(stick.gameObject, pointer.pointerDrag);
+        Assert.True(stick.analogData.isActive);
     }
 
     [Fact]
@@ -147,6 +158,15 @@ public class PlayTests
         pellet.InitializeWithMove(1, 1, Color.red, bubble.transform.position + new Vector3(bubble.transform.localScale.x / 2 + 0.4f, 0), new Vector2(-200, 0));
         Scene.Run("wait 0.05");
         Assert.True(pellet.Velocity.x > 0);
+
+        // With no free spot on the field the spawn round passes and the bubble stays in the pool.
+        GameObject cover = new GameObject("Cover") { layer = MainScene.BubbleLayer };
+        cover.AddComponent<CircleCollider2D>().radius = 200;
+        cover.GetComponent<CircleCollider2D>().isTrigger = true;
+        int spawned = BubblePool.Instance.GetComponentsInChildren<Bubble>().Count(b => b.CCollider.enabled);
+        Assert.True(System.Threading.Tasks.Task.Run(() => Scene.Run("wait 3.1")).Wait(20000));
+        Assert.Equal(spawned, BubblePool.Instance.GetComponentsInChildren<Bubble>().Count(b => b.CCollider.enabled));
+        Object.Destroy(cover);
 
         // A top of the last level still pulls the field's pellets it passes.
         Put(Player, new Vector2(20, 40), 2000);
@@ -283,6 +303,14 @@ public class PlayTests
         Scene.Run("wait 0.05");
         Assert.True(big.BoostEnabled);
         Assert.Equal(Values.Instance.CharacterMaxSpeed, big.Speed);
+
+        // At the border, at the edge of an obstacle and wandering on a circle of radius 2, the forces stay finite and inward.
+        Vector2 outward = new Vector2(1, 0);
+        Assert.True(Steering.RunAwayFromBorder(outward, new Vector2(Values.Instance.AreaSize - 0.5f, 40), 1).x < 0);
+        Assert.True(float.IsFinite(Steering.AvoidCollision(Player.GetComponent<Collider2D>(), outward, 1, Player.Position).magnitude));
+        Vector2 displacement = Vector2.zero;
+        for (int i = 0; i < 50; i++) Steering.Wander(outward, Vector2.zero, 1, 1, 2, 60, ref displacement);
+        Assert.InRange(displacement.magnitude, 0, 2.001f);
 
         // Near a wall it sees the wall pieces beside it and turns away from them.
         Put(loner, new Vector2(2, 70), 100);

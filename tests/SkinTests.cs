@@ -25,6 +25,7 @@ public class SkinTests
         Scene.Returning(("Skin_Killer", 1), ("TotalKillCount", 7));
         string screen = Run("tap SkinButtonContainer/SkinsButton", "screen");
         Assert.Contains("Name: Basic", screen);
+        Assert.Equal(1, PlayerPrefs.GetInt("Skin_Basic Yellow"));
         Assert.Equal("Basic Red level 1", Image("Card_Basic/Image"));
         Assert.Contains("ConditionText: Get a total of 20 Kills to unlock!", screen);
         Assert.Contains("ConditionRemaining: 7/20", screen);
