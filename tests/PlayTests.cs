@@ -164,7 +164,9 @@ public class PlayTests
         cover.AddComponent<CircleCollider2D>().radius = 200;
         cover.GetComponent<CircleCollider2D>().isTrigger = true;
         int spawned = BubblePool.Instance.GetComponentsInChildren<Bubble>().Count(b => b.CCollider.enabled);
-        Assert.True(System.Threading.Tasks.Task.Run(() => Scene.Run("wait 3.1")).Wait(20000));
+        var spawnRound = new System.Threading.Thread(() => Scene.Run("wait 3.1")) { IsBackground = true };
+        spawnRound.Start();
+        Assert.True(spawnRound.Join(20000));
         Assert.Equal(spawned, BubblePool.Instance.GetComponentsInChildren<Bubble>().Count(b => b.CCollider.enabled));
         Object.Destroy(cover);
 
