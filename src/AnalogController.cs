@@ -104,7 +104,7 @@ public class AnalogController : MonoBehaviour, IPointerEnterHandler, IBeginDragH
         {
             // While one finger owns the stick, a second finger's drag is refused by clearing
             // pointerDrag.
-            if (analogData.isActive && Input.GetTouch(touchIndex).fingerId != fingerId)
+            if (analogData.isActive && eventData.pointerId != fingerId)
             {
                 eventData.pointerDrag = null;
             }
@@ -114,7 +114,7 @@ public class AnalogController : MonoBehaviour, IPointerEnterHandler, IBeginDragH
 
                 prevStatus = analogData.isActive;
                 analogData.isActive = true;
-                fingerId = Input.GetTouch(touchIndex).fingerId;
+                fingerId = eventData.pointerId;
                 currPointerId = touchIndex;
                 // The drag origin is the knob's position in canvas-scaled units. Later offsets are
                 // measured from it.

@@ -306,7 +306,7 @@ public class PlayTests
         Assert.True(big.BoostEnabled);
         Assert.Equal(Values.Instance.CharacterMaxSpeed, big.Speed);
 
-        // At the border, at the edge of an obstacle and wandering on a circle of radius 2, the forces stay finite and inward.
+        // At the border, inside an obstacle and wandering on a circle of radius 2, the forces stay finite and inward.
         Vector2 outward = new Vector2(1, 0);
         Assert.True(Steering.RunAwayFromBorder(outward, new Vector2(Values.Instance.AreaSize - 0.5f, 40), 1).x < 0);
         Assert.True(float.IsFinite(Steering.AvoidCollision(Player.GetComponent<Collider2D>(), outward, 1, Player.Position).magnitude));
