@@ -1,4 +1,4 @@
-// Jobs 8, 10, 11, 13 and 14: revive, start bigger, interstitials, watch-ad skins and the trial wheel.
+// Revive, start bigger, interstitials, watch-ad skins and the trial wheel.
 using System;
 using System.Reflection;
 using System.Text.RegularExpressions;

@@ -1,4 +1,4 @@
-// Job 21: the cross-promotion button with the stand-in promotion server, and with the server down.
+// The cross-promotion button with the stand-in promotion server, and with the server down.
 using System;
 using System.IO;
 using System.Net;

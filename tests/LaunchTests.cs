@@ -1,4 +1,4 @@
-// Jobs 1, 20, 25 and 26: launch, sessions, the AES helpers and the FPS label.
+// Launch, sessions, the AES helpers and the FPS label.
 using UnityEngine;
 using Xunit;
 

@@ -1,4 +1,4 @@
-// Jobs 2 to 7 and 9: play a game, steer and boost, pellets and bubbles, collisions, opponents, the ranking and the
+// Play a game, steer and boost, pellets and bubbles, collisions, opponents, the ranking and the
 // game's end; and the rules they rest on (mass levels, collision outcome by ratio, boost drain, opponents' tiers).
 using System.Collections.Generic;
 using System.Linq;

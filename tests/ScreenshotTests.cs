@@ -1,4 +1,4 @@
-// Jobs 17 and 27: the screenshot with the logo and its share screen; the shaking title text.
+// The screenshot with the logo and its share screen; the shaking title text.
 using System.Linq;
 using TMPro;
 using UnityEngine;

@@ -1,4 +1,4 @@
-// Jobs 16, 19, 22, 23 and 24: the rate prompt, the leaderboard service, push notifications, Facebook and analytics.
+// The rate prompt, the leaderboard service, push notifications, Facebook and analytics.
 using System;
 using System.Collections.Generic;
 using System.Linq;

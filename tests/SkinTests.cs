@@ -1,4 +1,4 @@
-// Jobs 12, 15 and 18 and unlocking by conditions: the skins screen, the social pages, the congrats screen and
+// Unlocking by conditions, the skins screen, the social pages, the congrats screen and
 // the new-skin banners.
 using System;
 using UnityEngine;
