@@ -217,7 +217,7 @@ public class AIPerception : Perception
                 }
                 else
                 {
-                    massCenter += (float)collectibles[i].Mass * collectibles[i].Position;
+                    massCenter += collectibles[i].Mass * collectibles[i].Position;
                     totalMass += collectibles[i].Mass;
                 }
             }
@@ -226,7 +226,7 @@ public class AIPerception : Perception
             {
                 given = true;
                 // A mass-weighted center: mass 1 at (0,0) and mass 3 at (4,0) give (3,0).
-                massCenter /= (float)totalMass;
+                massCenter /= totalMass;
                 steering += Steering.Seek(
                     this.character.MoveDirection,
                     massCenter,

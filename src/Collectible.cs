@@ -64,7 +64,7 @@ public class Collectible : MonoBehaviour
 
         // Field spawn scale, for example size 1 gives 0.5 plus 0.11 per axis.
         transform.localScale = initialScale + one * size * 0.11f;
-        initPos = (Vector3)GameManager.GetRandomPosition(1);
+        initPos = GameManager.GetRandomPosition(1);
         EnablePhysics();
     }
     /// <summary>

@@ -14,8 +14,8 @@ public class ShareScreenshotScreen : UIScreen
 
     private void Start()
     {
-        tweetButton.onClick.AddListener(new UnityEngine.Events.UnityAction(ShareOnTwitter));
-        instagramShareButton.onClick.AddListener(new UnityEngine.Events.UnityAction(ShareOnInstagram));
+        tweetButton.onClick.AddListener(ShareOnTwitter);
+        instagramShareButton.onClick.AddListener(ShareOnInstagram);
         closeButton.onClick.AddListener(delegate
         {
             UIScreenController.instance.OpenMenu();
