@@ -89,43 +89,43 @@ public class Character : MonoBehaviour
         }
         massText.text = mass.ToString();
 
-        int temp = 0;
+        int newLevel = 0;
 
         // Levels 0 to 6 by mass; for example 500 is level 2 and 2000 is level 6.
         if (mass <= 187)
         {
-            temp = 0;
+            newLevel = 0;
         }
         else if (mass <= 322)
         {
-            temp = 1;
+            newLevel = 1;
         }
         else if(mass <= 631)
         {
-            temp = 2;
+            newLevel = 2;
         }
         else if(mass <= 973)
         {
-            temp = 3;
+            newLevel = 3;
         }
         else if(mass <= 1453)
         {
-            temp = 4;
+            newLevel = 4;
         }
         else if(mass <= 1914)
         {
-            temp = 5;
+            newLevel = 5;
         }
         else
         {
-            temp = 6;
+            newLevel = 6;
         }
         // Sprite and magnet radius change only when the level changes; Initialize sets level to -1
         // so the first SetMass always applies them.
-        if (level != temp)
+        if (level != newLevel)
         {
             // gorunusunu degistir.
-            level = temp;
+            level = newLevel;
             cSprite.sprite = GameManager.Instance.FidgetStore.fidgetTypes[type].fidgetLevels[level];
             // Magnet radius grows linearly with level, for example level 3 is base range plus
             // three grow amounts.
