@@ -78,7 +78,7 @@ public class CaptureScreenshot : MonoBehaviour {
         {
             for (y = 0; y < iconPixels[x].Length; y++)
             {
-                screenshotWithLogoTexture.SetPixel(paddingX + x, paddingY + y, Color.Lerp(screenshotWithLogoTexture.GetPixel(paddingX + x, paddingY + y), iconPixels[x][y], iconPixels[x][y].a / 1));
+                screenshotWithLogoTexture.SetPixel(paddingX + x, paddingY + y, Color.Lerp(screenshotWithLogoTexture.GetPixel(paddingX + x, paddingY + y), iconPixels[x][y], iconPixels[x][y].a));
             }
         }
 
@@ -107,7 +107,6 @@ public class CaptureScreenshot : MonoBehaviour {
 
     public static Texture2D DublicateTexture(Texture2D src)
     {
-        Rect texR = new Rect(0, 0, src.width, src.height);
         Texture2D result = new Texture2D(src.width, src.height, TextureFormat.ARGB32, true);
         result.SetPixels32(src.GetPixels32());
         return result;
@@ -144,7 +143,7 @@ public class CaptureScreenshot : MonoBehaviour {
         GL.LoadPixelMatrix(0, 1, 1, 0);
 
         // Then clear & draw the texture to fill the entire RTT.
-        GL.Clear(true, true, new Color(0, 0, 0, 0));
+        GL.Clear(true, true, Color.clear);
         Graphics.DrawTexture(new Rect(0, 0, 1, 1), src);
     }
 }

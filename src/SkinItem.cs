@@ -114,7 +114,7 @@ public class SkinItem : MonoBehaviour
         selectButton.gameObject.SetActive(false);
     }
 
-    Vector2 v2PosX = new Vector2(1f, 0f);
+    Vector2 v2PosX = Vector2.right;
     public virtual void DeselectItem()
     {
        itemBackImage.sprite = itemBackSprite;
