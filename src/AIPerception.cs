@@ -67,8 +67,6 @@ public class AIPerception : Perception
         }
 
         // Calculate my flocking forces.
-        Vector3 mediumDirection = Vector3.zero;
-
         Vector2 steering = Vector2.zero;
 
 

@@ -14,8 +14,7 @@ public class Security
         var iv = Encoding.UTF8.GetBytes(secret.Substring(0, 16));
 
         var encrypted = Convert.FromBase64String(cipherText);
-        var decriptedFromJavascript = DecryptStringFromBytes(encrypted, keybytes, iv);
-        return decriptedFromJavascript;
+        return DecryptStringFromBytes(encrypted, keybytes, iv);
     }
     public static string DecryptStringAES(string cipherText,string key)
     {
@@ -23,8 +22,7 @@ public class Security
         var iv = Encoding.UTF8.GetBytes(key.Substring(0, 16));
 
         var encrypted = Convert.FromBase64String(cipherText);
-        var decriptedFromJavascript = DecryptStringFromBytes(encrypted, keybytes, iv);
-        return decriptedFromJavascript;
+        return DecryptStringFromBytes(encrypted, keybytes, iv);
 
     }
 
@@ -33,16 +31,14 @@ public class Security
         var keybytes = Encoding.UTF8.GetBytes(secret);
         var iv = Encoding.UTF8.GetBytes(secret.Substring(0, 16));
 
-        var encryoFromJavascript = EncryptStringToBytes(plainText, keybytes, iv);
-        return Convert.ToBase64String(encryoFromJavascript);
+        return Convert.ToBase64String(EncryptStringToBytes(plainText, keybytes, iv));
     }
     public static string EncryptStringAES(string plainText,string key)
     {
         var keybytes = Encoding.UTF8.GetBytes(key);
         var iv = Encoding.UTF8.GetBytes(key.Substring(0, 16));
 
-        var encryoFromJavascript = EncryptStringToBytes(plainText, keybytes, iv);
-        return Convert.ToBase64String(encryoFromJavascript);
+        return Convert.ToBase64String(EncryptStringToBytes(plainText, keybytes, iv));
     }
 
     public static byte[] EncryptStringAESToBytes(string plainText)
@@ -50,8 +46,7 @@ public class Security
         var keybytes = Encoding.UTF8.GetBytes(secret);
         var iv = Encoding.UTF8.GetBytes(secret.Substring(0, 16));
 
-        var encryoFromJavascript = EncryptStringToBytes(plainText, keybytes, iv);
-        return encryoFromJavascript;
+        return EncryptStringToBytes(plainText, keybytes, iv);
     }
 
     static byte[] EncryptStringToBytes(string plainText, byte[]key, byte[]iv)

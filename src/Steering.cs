@@ -16,7 +16,7 @@ public class Steering : MonoBehaviour
         Vector2 D = Vector2.zero - position;
         D.Normalize();
         D *= speed;
-        return (D - direction * speed); ;
+        return (D - direction * speed);
     }
     public static Vector2 Flee(Vector2 direction, Vector2 target, Vector2 position, float speed)
     {

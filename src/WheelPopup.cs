@@ -98,11 +98,9 @@ public class WheelPopup : MonoBehaviour
     /// </summary>
     private float DistanceCalculate(Vector3 v1, Vector3 v2)
     {
-        var floatRange = 0f;
-
         var distX = Mathf.Pow(v2.x - v1.x, 2);
         var distY = Mathf.Pow(v2.y - v1.y, 2);
-        floatRange =Mathf.Abs(Mathf.Sqrt(distX + distY));
+        var floatRange = Mathf.Abs(Mathf.Sqrt(distX + distY));
 
         if (currentDist == 0)
             currentDist = floatRange;
