@@ -95,7 +95,7 @@ public class Bubble : MonoBehaviour
         }
     }
     /// <summary>
-    /// Never started in the shown code; the Mass setter assigns the scale directly.
+    /// Not started anywhere; the Mass setter assigns the scale directly.
     /// </summary>
     IEnumerator ChangeSize()
     {

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// Holds a duration and a list of collectibles; only its constructor is shown here.
+/// Pellets thrown out together, which GameManager stops once the duration is over.
 /// </summary>
 [System.Serializable]
 public class Explosion

@@ -104,7 +104,8 @@ public class Utils : MonoBehaviour {
     public static string InstagramAppURL { get { return instagramAppURL; } }    
 
     /// <summary>
-    /// Persisted flag, 0 by default. Its meaning lies with its callers.
+    /// Persisted flag, 0 until the player leaves the skins screen, then 1. While it is 0 the new-skin
+    /// banners show.
     /// </summary>
     public static int SkinMenuCheck {
         get { return PlayerPrefs.GetInt("SkinMenuCheck", 0); }
