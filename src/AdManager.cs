@@ -77,7 +77,7 @@ public class AdManager : MonoBehaviour
     string bannerNetwork = null;
     bool gamePlaying = false;
 
-    bool startBiggerSuccess = false;
+    bool rewardedVideoCompleted = false;
 
     void Awake()
     {
@@ -127,7 +127,7 @@ public class AdManager : MonoBehaviour
 
         AMRSDK.setOnRewardedVideoDismiss((message) =>
         {
-            if (!startBiggerSuccess)
+            if (!rewardedVideoCompleted)
             {
                 HandleRewardedAdResultCallback(AdStatus.OK, RewardedVideoResult.CLOSE_ABORTED);
             }
@@ -136,7 +136,7 @@ public class AdManager : MonoBehaviour
                 //on finished event is being invoked at the same time when video is closed. so that invoke the complete callback here if success.
                 HandleRewardedAdResultCallback(AdStatus.OK, RewardedVideoResult.CLOSE_FINISHED);
             }
-            startBiggerSuccess = false;
+            rewardedVideoCompleted = false;
         });
 
         AMRSDK.setOnRewardedVideoComplete((complete) =>
@@ -144,7 +144,7 @@ public class AdManager : MonoBehaviour
             Debug.LogError(complete);
             // Only sets the flag; the result event is raised from the dismiss callback, so
             // listeners hear about a rewarded video exactly once, after it closes.
-            startBiggerSuccess = true;
+            rewardedVideoCompleted = true;
         });
         #region interstitial
         AMRSDK.setOnInterstitialReady((network) =>
@@ -380,7 +380,7 @@ public class AdManager : MonoBehaviour
     }
     public void ShowRewardedAd(ShowRewardedFrom from)
     {
-        startBiggerSuccess = false;
+        rewardedVideoCompleted = false;
         showRewardedFrom = from;
         if (AMRSDK.isRewardedVideoReady())
         {
