@@ -72,7 +72,7 @@ public class RewardedSkinPopup : MonoBehaviour
         {
             // Cache the cooldown start for Update, so the string is not parsed on every frame for
             // the displayed time.
-            tempDate = Convert.ToDateTime(RewardedSkinCountdown);
+            countdownStart = Convert.ToDateTime(RewardedSkinCountdown);
             MessagesPanel.SetActive(true);
             CountdownMessage.SetActive(true);
             NoVideoMessage.SetActive(false);
@@ -148,7 +148,7 @@ public class RewardedSkinPopup : MonoBehaviour
             {
                 // The remaining TimeSpan is shown as a DateTime so it can be formatted as
                 // HH:mm:ss. This formatting only fits spans shorter than a day.
-                Countdown.text = new DateTime((tempDate.AddDays(timeLimit) - DateTime.UtcNow).Ticks).ToString("HH:mm:ss");
+                Countdown.text = new DateTime((countdownStart.AddDays(timeLimit) - DateTime.UtcNow).Ticks).ToString("HH:mm:ss");
             }
             else
             {
@@ -248,7 +248,7 @@ public class RewardedSkinPopup : MonoBehaviour
 
         if (!RewardedSkinCountdown.Equals("None"))
         {
-            tempDate = Convert.ToDateTime(RewardedSkinCountdown);
+            countdownStart = Convert.ToDateTime(RewardedSkinCountdown);
             MessagesPanel.SetActive(true);
             CountdownMessage.SetActive(true);
             NoVideoMessage.SetActive(false);
@@ -257,5 +257,5 @@ public class RewardedSkinPopup : MonoBehaviour
         }
     }
 
-    DateTime tempDate;
+    DateTime countdownStart;
 }
