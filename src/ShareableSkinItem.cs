@@ -16,12 +16,12 @@ public class ShareableSkinItem : SkinItem
     /// Static event raised with the platform whose page was opened. Subscribers belong to all
     /// instances.
     /// </summary>
-    public static System.Action<SkinPlatform> isOpen;
+    public static System.Action<SkinPlatform> OnPageOpened;
 
-    private void FireIsOpen(SkinPlatform p)
+    private void FireOnPageOpened(SkinPlatform p)
     {
-        if (isOpen != null)
-            isOpen(p);
+        if (OnPageOpened != null)
+            OnPageOpened(p);
     }
 
     protected override void Start()
@@ -112,7 +112,7 @@ public class ShareableSkinItem : SkinItem
 
         // Unlocking comes after the page attempt, whatever its result.
         OpenItem();
-        FireIsOpen(SkinPlatform.Facebook);
+        FireOnPageOpened(SkinPlatform.Facebook);
         pageOpening = false;
 
         UIScreenController.instance.OpenCongrats();
@@ -138,7 +138,7 @@ public class ShareableSkinItem : SkinItem
         }
 
         OpenItem();
-        FireIsOpen(SkinPlatform.Twitter);
+        FireOnPageOpened(SkinPlatform.Twitter);
         pageOpening = false;
 
         UIScreenController.instance.OpenCongrats();
@@ -164,7 +164,7 @@ public class ShareableSkinItem : SkinItem
         }
 
         OpenItem();
-        FireIsOpen(SkinPlatform.Youtube);
+        FireOnPageOpened(SkinPlatform.Youtube);
         pageOpening = false;
 
         UIScreenController.instance.OpenCongrats();
@@ -190,7 +190,7 @@ public class ShareableSkinItem : SkinItem
         }
 
         OpenItem();
-        FireIsOpen(SkinPlatform.Instagram);
+        FireOnPageOpened(SkinPlatform.Instagram);
         pageOpening = false;
 
         UIScreenController.instance.OpenCongrats();

@@ -126,7 +126,7 @@ public class Utils : MonoBehaviour {
     void Start () {
         // ShareableSkinOpened unsubscribes and resubscribes itself, so this subscription stays
         // single.
-        ShareableSkinItem.isOpen += ShareableSkinOpened;
+        ShareableSkinItem.OnPageOpened += ShareableSkinOpened;
 
         facebookPageURL = "https://www.facebook.com/examplegame/";
         twitterPageURL = "https://www.twitter.com/examplegame/";
@@ -239,7 +239,7 @@ public class Utils : MonoBehaviour {
     void ShareableSkinOpened (SkinPlatform p) {
         // Unsubscribing during the handler keeps assignments made here from re-entering it. It
         // subscribes again at the end.
-        ShareableSkinItem.isOpen -= ShareableSkinOpened;
+        ShareableSkinItem.OnPageOpened -= ShareableSkinOpened;
         twitterButton.gameObject.SetActive(false);
         facebookButton.gameObject.SetActive(false);
         youtubeButton.gameObject.SetActive(false);
@@ -315,7 +315,7 @@ public class Utils : MonoBehaviour {
         if (twitterButton.gameObject.activeSelf)
             CurrentButton = SkinPlatform.Twitter.ToString();
 
-        ShareableSkinItem.isOpen += ShareableSkinOpened;            
+        ShareableSkinItem.OnPageOpened += ShareableSkinOpened;            
     }
 
     /// <summary>
