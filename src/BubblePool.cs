@@ -104,23 +104,20 @@ public class BubblePool : MonoBehaviour
 
     void SpawnBubble()
     {
+        Vector3 spawnPos;
+        // Tries up to 100 spots for one with no collider on the masked layers within 6 units; if the
+        // field has no free spot, no bubble is taken and the next round tries again.
+        int tries = 0;
+        do
+        {
+            spawnPos = GameManager.GetRandomPosition(1f);
+        } while (Physics2D.OverlapCircle(spawnPos, 6f, 5376) != null && ++tries < 100);
+        if (tries == 100)
+            return;
+
         tempBubble = GetBubble();
         if (tempBubble != null)
         {
-            Vector3 spawnPos;
-            // Tries up to 100 spots for one with no collider on the masked layers within 6 units;
-            // if the field has no free spot, the bubble goes back and the next round tries again.
-            int tries = 0;
-            do
-            {
-                spawnPos = GameManager.GetRandomPosition(1f);
-            } while (Physics2D.OverlapCircle(spawnPos, 6f, 5376) != null && ++tries < 100);
-            if (tries == 100)
-            {
-                initializeList.Remove(tempBubble);
-                ReturnBubble(tempBubble);
-                return;
-            }
             tempBubble.Initialize(
                 Random.Range(Values.Instance.BubbleAverageMass - Values.Instance.BubbleDeviationAmount, 
                 Values.Instance.BubbleAverageMass + Values.Instance.BubbleDeviationAmount),
